@@ -1,0 +1,42 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class powerhud : MonoBehaviour
+{
+    public Image current;
+    Texture2D texture;
+    public GameObject cc;
+    public Sprite defaultSprite;
+
+    PowerBag powerBag;
+    // Start is called before the first frame update
+    void Start()
+    {
+        current = GetComponent<Image>();
+        powerBag = cc.GetComponent<PowerBag>();
+        // cc must carry a PowerBag; the HUD follows only that bag.
+        powerBag.PowerChanged += new System.Action<Power>(PowerChanged);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+    void PowerChanged(Power power)
+    {
+        if(power != null)
+        {
+            texture = power.VisualPower;
+            // Builds a new sprite from the whole texture, pivoted at its centre, on every change.
+            current.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(.5f, .5f));
+        }
+        else
+        {
+            // A null power means the slot is empty.
+            current.sprite = defaultSprite;
+        }
+    }
+}
