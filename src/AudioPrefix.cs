@@ -42,6 +42,7 @@ public class AudioPrefix : MonoBehaviour
     #region Interface
     public void Play()
     {
+        source.clip = clip;
         source.Play();
     }
 

@@ -35,7 +35,7 @@ public class InfiniteRoomSystem : MonoBehaviour
     GameObject GenerateNextRoom()
     {
         // Picks a random room prefab; roomPool must not be empty.
-        int randomIndex = (int)(Random.value * roomPool.Length);
+        int randomIndex = Random.Range(0, roomPool.Length);
         return Instantiate(roomPool[randomIndex]);
     }
 

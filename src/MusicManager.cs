@@ -68,8 +68,7 @@ public class MusicManager : MonoBehaviour {
 
     private void LoadNextVictoryJingle()
     {
-        // Random.value can return 1, which would index one past the last clip.
-        int index = (int) (Random.value * victoryJingles.Length);
+        int index = Random.Range(0, victoryJingles.Length);
         jingleSource.clip = victoryJingles[index];
     }
 

@@ -39,6 +39,7 @@ public class OffscreenIndicator : MonoBehaviour
         var offscreenImageTransform = (offscreenImage as Graphic).rectTransform.transform;
         var offscreenImagePosition = offscreenImageTransform.position;
         offscreenImagePosition.Set(guiOffset.x, guiOffset.y, 0);
+        offscreenImageTransform.position = offscreenImagePosition;
         
         // The offset from the ground point at the view centre to the camera is measured once,
         // before the first Update.

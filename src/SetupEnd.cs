@@ -77,7 +77,6 @@ public class SetupEnd : MonoBehaviour
         player_2.GetComponentInChildren<Animator>().Play("Lost");
         player_1.transform.position = new Vector3(1f, 0.05f, position_z_winner);
         player_2.transform.position = new Vector3(-1f, 0.05f, position_z_looser);
-        // The clip is set before Play; AudioPrefix copied its clip to its source in Awake.
         audioQueue.clip = jinglePlayer1;
 
         PlayJingle();

@@ -14,6 +14,7 @@ namespace TMPro
             // Only ASCII digits are accepted; pos moves past the accepted character.
             if (ch >= '0' && ch <= '9')
             {
+                text = text.Insert(pos, ch.ToString());
                 pos += 1;
                 return ch;
             }
