@@ -1,22 +1,14 @@
 using System;
 using UnityEngine;
 
-public class PowerBag : MonoBehaviour
+public partial class PowerBag : MonoBehaviour
 {
     public PowerFactory PowerFactory;
     public Action<Power> PowerChanged;
     public Transform Other;
 
-    public Power currentPower;
     public Animator animator;
 
-    // Start is called before the first frame update
-    public void Start()
-    {
-        // Needs a CharacterController on this object exposing controls.
-        this.GetComponent<CharacterController>().controls.ActionPressed += new Action(UsePower);
-    }
-    
     /// <summary>
     /// Clears the power before notifying, and the null notification resets the HUD.
     /// </summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Holds the single power a runner carries and drops it on the action key.
 /// </summary>
-public class PowerBag : MonoBehaviour
+public partial class PowerBag : MonoBehaviour
 {
     public Item currentItem;
     public Power currentPower;
@@ -16,7 +16,7 @@ public class PowerBag : MonoBehaviour
     {
         currentPower = null;
         currentItem = null;
-        controls.ActionPressed += DropCurrentPower;
+        controls.ActionPressed += UsePower;
     }
 
     // Update is called once per frame
@@ -25,19 +25,11 @@ public class PowerBag : MonoBehaviour
         
     }
 
-    public void CreatePower(Power power)
-    {
-
-        // Cloned as a child of the bag, then moved to world position (0, 1, 0).
-        currentPower = Instantiate(power,transform);
-        currentPower.transform.position = new Vector3(0,1,0);
-    }
-
     public void DropCurrentPower()
     {
         if (currentPower != null)
         {
-            currentPower.Drop();
+            currentPower.StartPower(Other);
             // Cleared so the runner can pick up another item.
             currentPower = null;
         }
