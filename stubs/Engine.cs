@@ -80,7 +80,6 @@ namespace UnityEngine
         /// The scene is built at the end of the first frame in which this is true.
         /// </summary>
         public bool allowSceneActivation = true;
-        public bool isDone;
     }
 }
 

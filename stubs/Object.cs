@@ -65,11 +65,6 @@ namespace UnityEngine
         {
             return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         }
-
-        public override string ToString()
-        {
-            return name;
-        }
     }
 
     public sealed class GameObject : Object
@@ -163,7 +158,6 @@ namespace UnityEngine
         public string tag
         {
             get { return owner.tag; }
-            set { owner.tag = value; }
         }
 
         public override string name

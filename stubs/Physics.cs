@@ -129,9 +129,11 @@ namespace UnityEngine
         VelocityChange
     }
 
+    /// <summary>
+    /// A body of mass 1: forces and torques change its velocities at once.
+    /// </summary>
     public class Rigidbody : Component
     {
-        public float mass = 1;
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public float maxAngularVelocity = 7;
@@ -158,11 +160,8 @@ namespace UnityEngine
             switch (mode)
             {
                 case ForceMode.Force:
-                    return amount * Time.deltaTime / mass;
                 case ForceMode.Acceleration:
                     return amount * Time.deltaTime;
-                case ForceMode.Impulse:
-                    return amount / mass;
                 default:
                     return amount;
             }

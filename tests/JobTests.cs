@@ -66,6 +66,7 @@ public class JobTests
         Steps(5, KeyCode.DownArrow);
         Assert.Equal(CharacterController.States.Crouching, runner.currentState);
         Assert.Equal(1, runner.Collider.height);
+        Assert.True(runner.animator.GetBool("Crouch"));
         Assert.True(runner.slide_1.GetComponent<ParticleSystem>().isPlaying);
         Steps(1);
         Assert.Equal(CharacterController.States.Running, runner.currentState);
@@ -95,14 +96,19 @@ public class JobTests
 
         Steps(1);
         float x = runner.transform.position.x;
+        Steps(1);
+        Assert.Equal(CharacterController.States.Running, runner.currentState);
+        Assert.Equal(x + 8f / 4 * Host.FrameTime, runner.transform.position.x, 3);
+
+        Steps(30);
         var obstacle = new GameObject("Obstacle") { tag = "Obstacle" };
         obstacle.AddComponent<BoxCollider>().isTrigger = true;
         obstacle.transform.position = runner.transform.position;
         Steps(1);
         Assert.Equal(CharacterController.States.Running, runner.currentState);
-        Assert.Equal(x + 8f / 4 * Host.FrameTime, runner.transform.position.x, 3);
+        Assert.False(runner.HitSound.isPlaying);
 
-        Steps(75);
+        Steps(45);
         x = runner.transform.position.x;
         Steps(1);
         Assert.Equal(x + 8 * Host.FrameTime, runner.transform.position.x, 3);
@@ -182,6 +188,9 @@ public class JobTests
         MoveX(Runner(2), -6);
         Steps(1);
         Assert.Equal(0, camera.transform.position.x);
+        MoveX(Runner(2), 7);
+        Steps(1);
+        Assert.Equal(7, camera.transform.position.x);
         MoveX(Runner(2), 5);
         Steps(1);
         Assert.Equal(5, camera.transform.position.x);

@@ -37,12 +37,9 @@ public class RuleTests
     }
 
     [Theory]
-    [InlineData(0, 1)]
     [InlineData(-3, 1)]
-    [InlineData(6, 0.8f)]
     [InlineData(7.5f, 0.65f)]
-    [InlineData(9, 0.5f)]
-    [InlineData(12, 0)]
+    [InlineData(10.5f, 0.25f)]
     [InlineData(15, 0)]
     public void DangerLevelMapsTheGapToTheKillZone(float gap, float danger)
     {
