@@ -86,10 +86,7 @@ public class JobTests
     {
         Racing();
         var runner = Runner(2);
-        for (int i = 0; i < 200 && runner.currentState != CharacterController.States.Blocked; i++)
-        {
-            Steps(1);
-        }
+        Until(() => runner.currentState == CharacterController.States.Blocked, 200);
         Assert.Equal(CharacterController.States.Blocked, runner.currentState);
         Assert.True(runner.HitSound.isPlaying);
         Assert.Equal("Impact", runner.animator.state);
@@ -131,10 +128,7 @@ public class JobTests
         Racing();
         var bag = Runner(1).powerBag;
         var items = Object.FindObjectsOfType<Item>();
-        for (int i = 0; i < 300 && bag.currentPower == null; i++)
-        {
-            Steps(1);
-        }
+        Until(() => bag.currentPower != null, 300);
         var power = bag.currentPower;
         Assert.IsType<Savate>(power);
         Assert.NotSame(items[0].ToSpawn, power);
@@ -156,20 +150,14 @@ public class JobTests
         Steps(1, KeyCode.RightArrow);
         Steps(15);
         var bag = Runner(1).powerBag;
-        for (int i = 0; i < 300 && bag.currentPower == null; i++)
-        {
-            Steps(1);
-        }
+        Until(() => bag.currentPower != null, 300);
         var savate = bag.currentPower;
         Steps(1, KeyCode.E);
         var start = savate.transform.position;
         Steps(20);
         Assert.Equal(start, savate.transform.position);
 
-        for (int i = 0; i < 200 && savate != null; i++)
-        {
-            Steps(1);
-        }
+        Until(() => savate == null, 200);
         Assert.True(savate == null);
         Assert.Equal("Impact", rival.animator.state);
         Assert.False(Find<Shake>("GameplayCamera").ShakeTime.IsOver());
@@ -214,10 +202,7 @@ public class JobTests
         MoveX(Runner(2), GameObject.Find("DeathTrigger").transform.position.x);
         Steps(26);
         Assert.InRange(fade.color.a, 0.4f, 0.6f);
-        for (int i = 0; i < 40 && SceneManager.GetActiveScene().name == "Race"; i++)
-        {
-            Steps(1);
-        }
+        Until(() => SceneManager.GetActiveScene().name == "End", 40);
         Assert.Equal("End", SceneManager.GetActiveScene().name);
         Steps(1);
 

@@ -49,6 +49,17 @@ static class Play
         }
     }
 
+    /// <summary>
+    /// Steps frames until the condition holds, at most that many.
+    /// </summary>
+    public static void Until(System.Func<bool> condition, int frames)
+    {
+        for (int i = 0; i < frames && !condition(); i++)
+        {
+            Host.Step();
+        }
+    }
+
     public static T Find<T>(string name)
     {
         return GameObject.Find(name).GetComponent<T>();

@@ -159,10 +159,7 @@ public class RuleTests
     {
         Racing();
         var bag = Runner(1).powerBag;
-        for (int i = 0; i < 300 && bag.currentPower == null; i++)
-        {
-            Steps(1);
-        }
+        Until(() => bag.currentPower != null, 300);
         var held = bag.currentPower;
         var item = UnityEngine.Object.FindObjectsOfType<Item>().First(other => other.transform.position.z == 3);
         MoveX(item, Runner(1).transform.position.x + 0.5f);
