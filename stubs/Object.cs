@@ -124,13 +124,9 @@ namespace UnityEngine
         public T GetComponentInChildren<T>()
         {
             var found = GetComponent<T>();
-            foreach (var child in transform.children)
+            for (int i = 0; found == null && i < transform.children.Count; i++)
             {
-                if (found != null)
-                {
-                    break;
-                }
-                found = child.gameObject.GetComponentInChildren<T>();
+                found = transform.children[i].gameObject.GetComponentInChildren<T>();
             }
             return found;
         }
