@@ -21,9 +21,9 @@ while (!quit && (line = Console.ReadLine()) != null)
 {
     var keys = new List<KeyCode>();
     int frames = 1;
+    var menu = GameObject.Find("Menu")?.GetComponent<MainMenu>();
     foreach (var word in line.Split(' ', StringSplitOptions.RemoveEmptyEntries))
     {
-        var menu = GameObject.Find("Menu")?.GetComponent<MainMenu>();
         if (int.TryParse(word, out int count))
         {
             frames = count;
