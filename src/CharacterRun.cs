@@ -29,7 +29,7 @@ public class CharacterRun : MonoBehaviour
         {
             Vector3 vel = CState.RigidBody.velocity;
             // Vertical velocity is kept, so only horizontal motion is capped.
-            CState.RigidBody.velocity = new Vector3(vel.normalized.x * MaxSpeed, vel.y, vel.normalized.z * MaxSpeed);
+            CState.RigidBody.velocity = new Vector3(speed.normalized.x * MaxSpeed, vel.y, speed.normalized.z * MaxSpeed);
         }
     }
     public void OnTriggerEnter(Collider other)

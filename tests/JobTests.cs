@@ -371,6 +371,8 @@ public class JobTests
         Steps(1, KeyCode.Space);
         Assert.False(state.Grounded);
         Assert.Equal(20, state.RigidBody.velocity.y);
+        Steps(30);
+        Assert.Equal(5, state.RigidBody.velocity.x, 3);
     }
 
     [Fact]
