@@ -397,6 +397,8 @@ public class CharacterController : MonoBehaviour
     {
         if (collisionCooldown.IsOver())
         {
+            // A hit ends a crouch, so the standing collider is restored.
+            CrouchReleased();
             slide_1.GetComponent<ParticleSystem>().Stop();
 
             slide_2.GetComponent<ParticleSystem>().Stop();

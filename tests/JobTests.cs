@@ -86,7 +86,7 @@ public class JobTests
     {
         Racing();
         var runner = Runner(2);
-        Until(() => runner.currentState == CharacterController.States.Blocked, 200);
+        Until(() => runner.currentState == CharacterController.States.Blocked, 200, KeyCode.DownArrow);
         Assert.Equal(CharacterController.States.Blocked, runner.currentState);
         Assert.True(runner.HitSound.isPlaying);
         Assert.Equal("Impact", runner.animator.state);
@@ -95,6 +95,7 @@ public class JobTests
         float x = runner.transform.position.x;
         Steps(1);
         Assert.Equal(CharacterController.States.Running, runner.currentState);
+        Assert.Equal(2, runner.Collider.height);
         Assert.Equal(x + 8f / 4 * Host.FrameTime, runner.transform.position.x, 3);
 
         Steps(30);

@@ -50,13 +50,13 @@ static class Play
     }
 
     /// <summary>
-    /// Steps frames until the condition holds, at most that many.
+    /// Steps frames with the keys held until the condition holds, at most that many.
     /// </summary>
-    public static void Until(System.Func<bool> condition, int frames)
+    public static void Until(System.Func<bool> condition, int frames, params KeyCode[] keys)
     {
         for (int i = 0; i < frames && !condition(); i++)
         {
-            Host.Step();
+            Host.Step(keys);
         }
     }
 
