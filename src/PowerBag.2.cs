@@ -28,7 +28,7 @@ public partial class PowerBag : MonoBehaviour
     {
         if (currentPower != null)
         {
-            Destroy(currentPower);
+            Destroy(currentPower.gameObject);
         }
 
         // A new instance replaces any held power; PowerChanged must have a subscriber here.
