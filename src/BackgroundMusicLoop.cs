@@ -11,6 +11,7 @@ public class BackgroundMusicLoop : MonoBehaviour
     private AudioSource[] audioSources;
     private int currentTrack;
     private bool swapping;
+    private bool paused;
 
     public AudioMixerGroup output;
     public AudioClip clip;
@@ -91,6 +92,7 @@ public class BackgroundMusicLoop : MonoBehaviour
     #region Interface
     public void Play()
     {
+        paused = false;
         if (IsSwapping)
         {
             BackTrack.Play();
@@ -101,6 +103,7 @@ public class BackgroundMusicLoop : MonoBehaviour
 
     public void Pause()
     {
+        paused = true;
         if(IsSwapping)
         {
             BackTrack.Pause();
@@ -111,6 +114,7 @@ public class BackgroundMusicLoop : MonoBehaviour
 
     public void UnPause()
     {
+        paused = false;
         if(IsSwapping)
         {
             BackTrack.UnPause();
@@ -155,8 +159,8 @@ public class BackgroundMusicLoop : MonoBehaviour
         }
 
         // The swap completes only once the old source has played to its own end, which lets its
-        // tail overlap the new start.
-        if(swapping && !CurrentTrack.isPlaying)
+        // tail overlap the new start; a paused source has not ended.
+        if(swapping && !paused && !CurrentTrack.isPlaying)
         {
             SwapWithBackSource();
         }
