@@ -6,6 +6,7 @@ public class powerhud : MonoBehaviour
 {
     public Image current;
     Texture2D texture;
+    Sprite powerSprite;
     public GameObject cc;
     public Sprite defaultSprite;
 
@@ -30,8 +31,14 @@ public class powerhud : MonoBehaviour
         if(power != null)
         {
             texture = power.VisualPower;
-            // Builds a new sprite from the whole texture, pivoted at its centre, on every change.
-            current.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(.5f, .5f));
+            // Builds a new sprite from the whole texture, pivoted at its centre, on every change,
+            // and releases the one built before.
+            if(powerSprite != null)
+            {
+                Destroy(powerSprite);
+            }
+            powerSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(.5f, .5f));
+            current.sprite = powerSprite;
         }
         else
         {
