@@ -125,6 +125,7 @@ public class BackgroundMusicLoop : MonoBehaviour
 
     public void Stop()
     {
+        paused = false;
         if(IsSwapping)
         {
             BackTrack.Stop();
