@@ -10,7 +10,7 @@ public class Savate : Power
     Transform DeathWall;
     Cooldown cooldown;
 
-    bool stopUpdate;
+    bool homing;
 
     public AudioSource HitSound;
 
@@ -29,7 +29,7 @@ public class Savate : Power
         DeathWall = CameraShake.transform.Find("DeathTrigger");
 
         cooldown = GetComponent<Cooldown>();
-        cooldown.CooldownOver += setUpdated;
+        cooldown.CooldownOver += StartHoming;
     }
 
     public override void StartPower(Transform target)
@@ -49,8 +49,8 @@ public class Savate : Power
     {
         if(Target != null)
         {
-            // Movement runs only after setUpdated has set stopUpdate.
-            if (stopUpdate)
+            // Movement runs only after StartHoming has set homing.
+            if (homing)
             {
                 // Aims 2 units above the target and moves Speed units per second.
                 Vector3 dir = Target.position - transform.position + new Vector3(0, 2, 0);
@@ -62,9 +62,9 @@ public class Savate : Power
         }
     }
 
-    void setUpdated()
+    void StartHoming()
     {
-        stopUpdate = true;
+        homing = true;
         GetComponent<AudioSource>().Play();
     }
 }
