@@ -199,10 +199,10 @@ public class CharacterController : MonoBehaviour
         // jumpHeight 2 it is 1 above the start.
         float y = Mathf.Lerp(initialHeight, initialHeight + jumpHeight, t);
         Vector3 planeVelocity = direction * runningSpeed;
-        Vector3 posDelta = transform.position + planeVelocity * Time.deltaTime;
-        posDelta.y = y;
+        Vector3 pos = transform.position + planeVelocity * Time.deltaTime;
+        pos.y = y;
 
-        transform.position = posDelta;
+        transform.position = pos;
 
         currentJumpDuration += Time.deltaTime;
     }
@@ -274,9 +274,9 @@ public class CharacterController : MonoBehaviour
         float t = currentSwipeDuration/swipeDuration;
         // Writes the dot product along leftDirection into z, which matches z only when the lane
         // axis is +Z.
-        float y = Mathf.Lerp(initialDepth, initialDepth + swipeDistance, t);
+        float depth = Mathf.Lerp(initialDepth, initialDepth + swipeDistance, t);
         Vector3 pos = transform.position + direction * runningSpeed * Time.deltaTime;
-        pos.z = y;
+        pos.z = depth;
         transform.position = pos;
 
         currentSwipeDuration += Time.deltaTime;
@@ -292,9 +292,9 @@ public class CharacterController : MonoBehaviour
         }
 
         float t = currentSwipeDuration / swipeDuration;
-        float y = Mathf.Lerp(initialDepth, initialDepth - swipeDistance, t);
+        float depth = Mathf.Lerp(initialDepth, initialDepth - swipeDistance, t);
         Vector3 pos = transform.position + direction * runningSpeed * Time.deltaTime;
-        pos.z = y;
+        pos.z = depth;
         transform.position = pos;
 
         currentSwipeDuration += Time.deltaTime;
@@ -343,13 +343,13 @@ public class CharacterController : MonoBehaviour
         else if(other.tag.Equals("Item"))
         {
 
-            var type = other.GetComponent<Item>();
+            var item = other.GetComponent<Item>();
             
             // A runner holds one power at a time; items touched while holding one stay on the
             // track.
             if (powerBag.currentPower == null)
             {
-                powerBag.CreatePower(type.GetPower());
+                powerBag.CreatePower(item.GetPower());
                 Destroy(other.gameObject);
             }
         }else if(other.tag.Equals("Power"))
