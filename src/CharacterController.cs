@@ -99,10 +99,10 @@ public class CharacterController : MonoBehaviour
         // Casts 0.2 from 0.1 above the feet, so ground up to 0.1 below counts as grounded.
         grounded_ = Physics.Raycast(new Ray(transform.position + new Vector3(0, 0.1f, 0), -Vector3.up),
             0.2f,
-            (int) groundLayer);
+            groundLayer);
     }
 
-    private void ChangeStateTo(CharacterController.States newState)
+    private void ChangeStateTo(States newState)
     {
         var oldState = currentState_;
         currentState_ = newState;

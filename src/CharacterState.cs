@@ -26,6 +26,6 @@ public class CharacterState : MonoBehaviour {
     private void FixedUpdate()
     {
         // Casts 0.2 from 0.1 above the origin, catching ground up to 0.1 below.
-        Grounded = Physics.Raycast(new Ray(transform.position + new Vector3(0,0.1f,0), -Vector3.up), 0.2f, (int)GroundedLayer);
+        Grounded = Physics.Raycast(new Ray(transform.position + new Vector3(0,0.1f,0), -Vector3.up), 0.2f, GroundedLayer);
     }
 }

@@ -36,7 +36,7 @@ public class OffscreenIndicator : MonoBehaviour
         offscreenCamera = this.transform.Find("Camera").GetComponent<Camera>();
         offscreenImage = this.transform.Find("Canvas").Find("Image").GetComponent<Image>();
         
-        var offscreenImageTransform = (offscreenImage as Graphic).rectTransform.transform;
+        var offscreenImageTransform = offscreenImage.rectTransform.transform;
         var offscreenImagePosition = offscreenImageTransform.position;
         offscreenImagePosition.Set(guiOffset.x, guiOffset.y, 0);
         offscreenImageTransform.position = offscreenImagePosition;

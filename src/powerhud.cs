@@ -17,7 +17,7 @@ public class powerhud : MonoBehaviour
         current = GetComponent<Image>();
         powerBag = cc.GetComponent<PowerBag>();
         // cc must carry a PowerBag; the HUD follows only that bag.
-        powerBag.PowerChanged += new System.Action<Power>(PowerChanged);
+        powerBag.PowerChanged += PowerChanged;
     }
 
     // Update is called once per frame
