@@ -30,7 +30,6 @@ public class MusicManager : MonoBehaviour {
 
     private void UpdateStressVolume()
     {
-        var danger = race.DangerLevel;
         var stressMixerGroup = mixer.FindMatchingGroups("Master/Music/Stress")[0];
         // DangerLevel is used as the lerp factor; Mathf.Lerp clamps it to 0..1.
         var stressVolume = Mathf.Lerp(minStressVolume, maxStressVolume, race.DangerLevel);

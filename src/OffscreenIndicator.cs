@@ -25,9 +25,7 @@ public class OffscreenIndicator : MonoBehaviour
         Plane p = new Plane(Vector3.up, Vector3.zero);
         p.Raycast(ray, out float t);
 
-        Vector3 point = ray.GetPoint(t);
-
-        return point;
+        return ray.GetPoint(t);
     }
 
     // Start is called before the first frame update
