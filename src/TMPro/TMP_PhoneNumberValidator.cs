@@ -14,7 +14,7 @@ namespace TMPro
         {
             Debug.Log("Trying to validate...");
             // Allow digits 0 to 9
-            if (ch < 48 || ch > 57)
+            if (ch < '0' || ch > '9')
                 return (char)0;
 
             int length = text.Length;
